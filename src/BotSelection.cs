@@ -80,7 +80,7 @@ public class BotSelection : MonoBehaviour
     IEnumerator GetBots(System.Action<string> callback)
     {
         string text = "";
-        var url = "https://bots.example//api/getAllBots";
+        var url = DefaultNamespace.Global.siteURL + "/api/getAllBots";
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
             // Wait for the request to complete

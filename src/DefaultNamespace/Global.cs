@@ -10,7 +10,10 @@ namespace DefaultNamespace
     /// </summary>
     public static class Global
     {
-        public const string siteURL = "https://bots.example/";
+        /// <summary>
+        /// The bots web service; the environment variable BOTS_SITE_URL points it elsewhere.
+        /// </summary>
+        public static string siteURL = Environment.GetEnvironmentVariable("BOTS_SITE_URL") ?? "https://bots.example/";
         /// <summary>
         /// Hooks run in registration order. Adding or removing a hook from inside a hook throws,
         /// because the list is being enumerated.
