@@ -18,7 +18,7 @@ public static class Host
         Engine.scenes["Scenes/BattleArena"] = () => Arena(InitialOwner.NotOwned, 5, 10);
         Engine.scenes["TutorialArena1"] = () => Tutorial<TutorialScript1>(InitialOwner.NotOwned, 5, 10);
         Engine.scenes["TutorialArena2"] = () => Tutorial<TutorialScript2>(InitialOwner.NotOwned, 5, 10);
-        Engine.scenes["TutorialArena3"] = () => Tutorial<TutorialScript3>(InitialOwner.Player2, 30, 30);
+        Engine.scenes["TutorialArena3"] = () => Tutorial<TutorialScript3>(InitialOwner.Player2, 50, 50);
         Engine.scenes["TutorialArena4"] = () => Tutorial<TutorialScript4>(InitialOwner.NotOwned, 5, 10);
         Engine.Load(scene);
         Engine.Frame();
