@@ -49,9 +49,10 @@ public class PlanetScript : MonoBehaviour
         else if ((Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1)) && selected.Count > 0)
         {
             var game = FindFirstObjectByType<MakeTurn>();
+            var person = Person();
             foreach (var origin in selected)
             {
-                Person().actions.Add(new SendUnitAction(origin, planet, game, origin.units));
+                person.actions.Add(new SendUnitAction(origin, planet, game, origin.units));
             }
             selected.Clear();
         }
@@ -65,7 +66,8 @@ public class PlanetScript : MonoBehaviour
     /// <summary>Wired to the upgrade arrow's click.</summary>
     public void Upgrade()
     {
-        Person().actions.Add(new UpgradeAction(planet, Person()));
+        var person = Person();
+        person.actions.Add(new UpgradeAction(planet, person));
     }
 
     Player Person()
