@@ -41,8 +41,9 @@ public class PlanetScript : MonoBehaviour
 
     void OnMouseOver()
     {
-        upgradeArrow.SetActive(IsPersonsPlanet());
-        if (Input.GetMouseButtonUp(0) && IsPersonsPlanet())
+        var isPersonsPlanet = IsPersonsPlanet();
+        upgradeArrow.SetActive(isPersonsPlanet);
+        if (Input.GetMouseButtonUp(0) && isPersonsPlanet)
         {
             selected.Add(planet);
         }

@@ -25,7 +25,7 @@ namespace UnityEngine
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None).FirstOrDefault();
 
         public static T[] FindObjectsByType<T>(FindObjectsSortMode mode) where T : Object =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
+            Engine.Live().OfType<T>().ToArray();
     }
 
     public class GameObject : Object
@@ -132,7 +132,7 @@ namespace UnityEngine
             building = true;
             try { scenes[scene](); }
             finally { building = false; }
-            foreach (var component in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList()) { component.Send("Awake"); }
+            foreach (var component in Live()) { component.Send("Awake"); }
         }
 
         /// <summary>One frame with the given input: mouseButtonUp 0 or 1 for a released button, -1 for none.</summary>
@@ -193,7 +193,8 @@ namespace UnityEngine
 
         private static void SendTo(GameObject gameObject, string message) => gameObject.components.ToList().ForEach(c => c.Send(message));
 
-        private static List<Component> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
+        /// <summary>The components of the active objects, as they are now.</summary>
+        internal static List<Component> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
     }
 }
 
