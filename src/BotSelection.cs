@@ -96,6 +96,7 @@ public class BotSelection : MonoBehaviour
             }
         }
         Debug.Log(text);
+        if (text == null) { yield break; }
         
         // JsonUtility cannot parse a top-level array, so the response is wrapped in an object,
         // e.g. "[{...}]" becomes {"bots":[{...}]}.
@@ -132,6 +133,7 @@ public class BotSelection : MonoBehaviour
             LayoutRebuilder.ForceRebuildLayoutImmediate(botDropdown.GetComponent<RectTransform>());
 
             
+            if (bots.bots.Count == 0) { return; }
             botElo.text = "Elo:" + bots.bots[0].elo.ToString();
             botName.text = "Name:" + bots.bots[0].name;
             botDescription.text = "Description:" + bots.bots[0].description;

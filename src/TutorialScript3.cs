@@ -73,11 +73,11 @@ public class TutorialScript3 : MonoBehaviour
         {
             tutorialIndex++;
         }
-        // Reaching the last index unpauses and returns before assigning, so the last text is never
-        // written; the previous one stays on screen while play goes on.
+        // Reaching the last index unpauses; the last text stays on screen while play goes on.
         if (tutorialIndex >= texts.Length-1)
         {
             Global.paused = false;
+            tutorialText.text = texts[texts.Length-1];
             return;
         }
         tutorialText.text = texts[tutorialIndex];

@@ -70,6 +70,7 @@ public class GameTests
         var own = new Planet { owner = author, units = 4 };
         var enemy = new Planet { owner = new PhysicalPlayer(PlayerNumber.Player2), units = 9 };
         var top = new Planet { owner = author, units = 50, level = 4 };
+        var free = new Planet { units = 9 };
         // An accepted send would reach the controller, which is null here.
         new SendUnitAction(enemy, own, null, 1, author).Execute();
         new SendUnitAction(own, enemy, null, 5, author).Execute();
@@ -77,7 +78,9 @@ public class GameTests
         new UpgradeAction(enemy, author).Execute();
         new UpgradeAction(top, author).Execute();
         new UpgradeAction(own, author).Execute();
-        Assert.Equal((4, 0, 9, 0, 50, 4), (own.units, own.level, enemy.units, enemy.level, top.units, top.level));
+        new UpgradeAction(free, author).Execute();
+        new UpgradeAction(null, author).Execute();
+        Assert.Equal((4, 0, 9, 0, 50, 4, 9, 0), (own.units, own.level, enemy.units, enemy.level, top.units, top.level, free.units, free.level));
     }
 
     [Fact]

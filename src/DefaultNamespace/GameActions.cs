@@ -81,7 +81,7 @@ namespace DefaultNamespace
 
         public override void Execute()
         {
-            if (!target.owner.Equals(author)) { return; }
+            if (target == null || !Equals(target.owner, author)) { return; }
             // Only levels 0 to 3 can upgrade, which keeps the index inside the four-entry cost
             // table. Example: level 2 with 25 units pays 20 and becomes level 3 with 5 units.
             if (target.level >= 4) { return; }
