@@ -61,8 +61,8 @@ public class TutorialScript1 : MonoBehaviour
             tutorialIndex++;
         }
 
-        // Unpausing at index 6 starts the match only after the story part, when the first lesson
-        // text is shown.
+        // Unpausing at index 6 starts the match only after the story part and the first lesson
+        // text have been read.
         if (tutorialIndex == 6)
         {
             Global.paused = false;
